@@ -1,0 +1,15 @@
+using BaseballStats.Maui.Service;
+
+using System.Runtime.CompilerServices;
+
+using Microsoft.Maui.Devices;
+
+namespace BaseballStats.Maui.ViewModels
+{
+    public class MainViewModel : BaseViewModel
+    {
+        public MainViewModel()
+        {
+        }
+    }
+}

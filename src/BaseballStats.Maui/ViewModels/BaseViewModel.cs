@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
-using BaseballStats.Maui.Service;
 using BaseballStats.Maui.Models;
 
 using Microsoft.Maui.Controls;

@@ -1,4 +1,3 @@
-using BaseballStats.Maui.Service;
 
 using System.Runtime.CompilerServices;
 

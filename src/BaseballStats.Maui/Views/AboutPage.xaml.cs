@@ -1,4 +1,4 @@
-using BaseballStats.Maui.Models.Util;
+using static BaseballStats.Maui.Models.Util;
 using BaseballStats.Maui.Utilities;
 using BaseballStats.Maui.ViewModels;
 
@@ -37,9 +37,9 @@ namespace BaseballStats.Maui.Views
 
         private void RestorePurchase_Clicked(object sender, EventArgs e)
         {
-            MauiUtils.UpdateInAppPurchasesAsync(overrideCache: true,
-                                            handleException: this,
-                                            showErrorMessage: false);
+            MauiUtils.UpdateInAppPurchasesAsync(restorePurchases: true,
+                                            page: this,
+                                            alreadyConnected: false);
         }
     }
 }

@@ -1,10 +1,18 @@
 namespace BaseballStats.Maui.Views;
 using BaseballStats.Maui.ViewModels;
 using BaseballStats.Maui.Utilities;
+using BaseballStats.Maui.Models;
+using BaseballStats.Maui.Controls;
+using BaseballStats.Maui.ValueConverters;
+using Microsoft.Maui.Controls;
 
 public partial class GamePage : ContentPage
 {
     GameViewModel _viewModel;
+    Picker EraPicker;
+    Label EraLabel;
+    Grid EraPanel;
+    View OutsAndDiamondPanel;
 
     public GamePage()
     {
@@ -155,5 +163,175 @@ public partial class GamePage : ContentPage
         {
             _viewModel.ReevaluateAfterUpgrade();
         });
+    }
+
+	private void InitializeComponent()
+	{
+		EraLabel = new Label { Text = "Era" };
+		EraPicker = new Picker();
+		EraPicker.SelectedIndexChanged += Picker_SelectedIndexChanged;
+		EraPanel = new Grid();
+		EraPanel.Add(EraLabel, 0, 0);
+		EraPanel.Add(EraPicker, 0, 1);
+		OutsAndDiamondPanel = BuildScoreboard();
+		var scoreboardGrid = new Grid();
+		scoreboardGrid.Add(OutsAndDiamondPanel, 0, 0);
+		scoreboardGrid.Add(EraPanel, 1, 0);
+		var aboutItem = new ToolbarItem { Text = "About" };
+		aboutItem.Clicked += About_Clicked;
+		ToolbarItems.Add(aboutItem);
+
+		var winResultView = new ContentView();
+		winResultView.SetBinding(BindableObject.BindingContextProperty, nameof(GameViewModel.WinResult));
+
+		var homeOrVisitorLabel = new Label();
+		homeOrVisitorLabel.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.HomeOrVisitorDisplayProb)}");
+		homeOrVisitorLabel.SetBinding(Label.TextColorProperty, new Binding(nameof(GameViewModel.WinResult), converter: new ResultProbToColorConverter()));
+
+		var friendlyProbabilityLabel = new Label();
+		friendlyProbabilityLabel.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.FriendlyProbabilityString)}");
+
+		var rawNumbersLabel = new Label();
+		rawNumbersLabel.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.RawNumbersString)}");
+
+		var leverageIndexLabel = new Label();
+		leverageIndexLabel.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.LeverageIndex)}");
+
+		var leverageCategoryLabel = new Label();
+		leverageCategoryLabel.SetBinding(Label.TextProperty, new Binding($"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.LeverageIndex)}", converter: new LeverageToDescriptionConverter()));
+		leverageCategoryLabel.SetBinding(VisualElement.BackgroundColorProperty, new Binding($"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.LeverageIndex)}", converter: new LeverageToBackgroundColorConverter()));
+
+		var winProbabilityBar = new ProgressBar();
+		winProbabilityBar.SetBinding(ProgressBar.ProgressProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.ProbForHome)}");
+
+		var resultLayout = new VerticalStackLayout
+		{
+			Children =
+			{
+				homeOrVisitorLabel,
+				friendlyProbabilityLabel,
+				rawNumbersLabel,
+				leverageIndexLabel,
+				leverageCategoryLabel,
+				winProbabilityBar
+			}
+		};
+		resultLayout.SetBinding(VisualElement.IsVisibleProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.IsValid)}");
+
+		var adContainer = new ContentView { Content = new AdControlView() };
+		adContainer.SetBinding(VisualElement.IsVisibleProperty, nameof(GameViewModel.AdIsVisible));
+
+		Content = new VerticalStackLayout
+		{
+			Children =
+			{
+				scoreboardGrid,
+				winResultView,
+				resultLayout,
+				adContainer
+			}
+		};
+	}
+
+    private const int InningCount = 10;
+
+    private GameViewModel ViewModel => (GameViewModel)BindingContext;
+
+    private View BuildScoreboard() {
+        var layout = new VerticalStackLayout();
+        layout.Add(BuildInningIndicators());
+        layout.Add(BuildOutsIndicator());
+        layout.Add(BuildRunners());
+        layout.Add(BuildScoreControls());
+        layout.Add(BuildWinResult());
+        return layout;
+    }
+
+    private View BuildInningIndicators() {
+        var grid = new Grid();
+        grid.LayoutChanged += InningGrid_LayoutChanged;
+        grid.RowDefinitions.Add(new RowDefinition());
+        grid.RowDefinitions.Add(new RowDefinition());
+        for (var inning = 1; inning <= InningCount; inning++) {
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
+
+            var visitor = new BoxView { StyleId = $"V{inning}" };
+            visitor.SetBinding(BoxView.ColorProperty, new Binding($"{nameof(GameViewModel.InningGridViewModel)}.V{inning}", converter: new InningSelectedToColorConverter(), converterParameter: $"V{inning}"));
+            grid.Add(visitor, inning - 1, 0);
+
+            var home = new BoxView { StyleId = $"H{inning}" };
+            home.SetBinding(BoxView.ColorProperty, new Binding($"{nameof(GameViewModel.InningGridViewModel)}.H{inning}", converter: new InningSelectedToColorConverter(), converterParameter: $"H{inning}"));
+            grid.Add(home, inning - 1, 1);
+        }
+        return grid;
+    }
+
+    private View BuildOutsIndicator() {
+        var outs = new HorizontalStackLayout();
+
+        var tap = new TapGestureRecognizer();
+        tap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(GameViewModel.OutsAdvanceCommand));
+        outs.GestureRecognizers.Add(tap);
+
+        var firstOut = new BoxView();
+        firstOut.SetBinding(BoxView.ColorProperty, new Binding(nameof(GameViewModel.OutsGreaterThan0), converter: new InningSelectedToColorConverter()));
+        outs.Add(firstOut);
+
+        var secondOut = new BoxView();
+        secondOut.SetBinding(BoxView.ColorProperty, new Binding(nameof(GameViewModel.OutsGreaterThan1), converter: new InningSelectedToColorConverter()));
+        outs.Add(secondOut);
+
+        return outs;
+    }
+
+    private View BuildRunners() {
+        var runners = new HorizontalStackLayout();
+
+        var first = new CheckBox();
+        first.SetBinding(CheckBox.IsCheckedProperty, $"{nameof(GameViewModel.RunnersViewModel)}.First");
+        runners.Add(first);
+
+        var second = new CheckBox();
+        second.SetBinding(CheckBox.IsCheckedProperty, $"{nameof(GameViewModel.RunnersViewModel)}.Second");
+        runners.Add(second);
+
+        var third = new CheckBox();
+        third.SetBinding(CheckBox.IsCheckedProperty, $"{nameof(GameViewModel.RunnersViewModel)}.Third");
+        runners.Add(third);
+
+        return runners;
+    }
+
+    private View BuildScoreControls() {
+        var score = new HorizontalStackLayout();
+
+        var texts = new[] { "Reset score", "Home team scores", "Visitors score" };
+        for (var i = 0; i < 3; i++) {
+            var button = new Button { Text = texts[i], CommandParameter = i.ToString() };
+            button.SetBinding(Button.CommandProperty, nameof(GameViewModel.ChangeScoreCommand));
+            score.Add(button);
+        }
+
+        var homeVisitor = new Label();
+        homeVisitor.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.ScoreDiff)}.{nameof(ScoreDiff.HomeVisitorText)}");
+        score.Add(homeVisitor);
+
+        var homeScoreDiff = new Label();
+        homeScoreDiff.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.ScoreDiff)}.{nameof(ScoreDiff.HomeScoreDiff)}");
+        homeScoreDiff.SetBinding(Label.TextColorProperty, new Binding($"{nameof(GameViewModel.ScoreDiff)}.{nameof(ScoreDiff.HomeScoreDiff)}", converter: new ScoreDiffToColorConverter()));
+        score.Add(homeScoreDiff);
+
+        var diffText = new Label();
+        diffText.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.ScoreDiff)}.{nameof(ScoreDiff.DiffText)}");
+        score.Add(diffText);
+
+        return score;
+    }
+
+    private View BuildWinResult() {
+        var result = new Label();
+        result.SetBinding(VisualElement.IsVisibleProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.IsValid)}");
+        result.SetBinding(Label.TextProperty, $"{nameof(GameViewModel.WinResult)}.{nameof(ResultProb.HomeOrVisitor)}");
+        return result;
     }
 }

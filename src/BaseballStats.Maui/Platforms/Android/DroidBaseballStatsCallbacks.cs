@@ -2,7 +2,6 @@ using Android.Util;
 using Android.Widget;
 
 using BaseballStats.Maui.Models;
-using BaseballStats.Maui.Models.Observables;
 using BaseballStats.Maui.Utilities;
 
 namespace BaseballStats.Maui;

@@ -20,11 +20,11 @@ public class MainActivity : MauiAppCompatActivity
 
         if (!UserSettings.HaveUpdatedInAppPurchase)
         {
-            _ = MauiUtils.UpdateInAppPurchasesAsync(true);
+            _ = MauiUtils.UpdateInAppPurchasesAsync(true, null, false);
             UserSettings.HaveUpdatedInAppPurchase = true;
         }
         else
-            _ = MauiUtils.UpdateInAppPurchasesAsync(false);
+            _ = MauiUtils.UpdateInAppPurchasesAsync(false, null, false);
     }
 
     protected override void OnResume()

@@ -2,8 +2,74 @@
 
 namespace BaseballStats.Maui {
 
+  // Aapt-generated file. Do not edit!
+  [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "12.3.99.85")]
   public partial class Resource
   {
+
+    static Resource() {
+      global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+    }
+
+    public partial class Attribute {
+
+      static Attribute() {
+        global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+      }
+
+      private Attribute() {
+      }
+    }
+
+    public class Boolean {
+
+      // aapt resource value: 0x7f040000
+      public const int abc_action_bar_embed_tabs = 2130968576;
+
+      // aapt resource value: 0x7f040001
+      public const int abc_config_actionMenuItemAllCaps = 2130968577;
+
+      // aapt resource value: 0x7f040002
+      public const int enable_system_alarm_service_default = 2130968578;
+
+      // aapt resource value: 0x7f040003
+      public const int enable_system_foreground_service_default = 2130968579;
+
+      // aapt resource value: 0x7f040004
+      public const int enable_system_job_service_default = 2130968580;
+
+      // aapt resource value: 0x7f040005
+      public const int mtrl_btn_textappearance_all_caps = 2130968581;
+
+      // aapt resource value: 0x7f040006
+      public const int workmanager_test_configuration = 2130968582;
+
+      static Boolean() {
+        global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+      }
+
+      private Boolean() {
+      }
+    }
+
+    public partial class Color {
+      static Color() {
+        global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+      }
+
+      private Color() {
+      }
+    }
+
+    public partial class Style {
+
+      static Style() {
+        global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+      }
+
+      private Style() {
+      }
+    }
 
     public partial class Styleable
     {

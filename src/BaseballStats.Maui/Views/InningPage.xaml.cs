@@ -43,8 +43,8 @@ public partial class InningPage : ContentPage
         (
             picker,
             this,
-            updateEraIndexCallback     : (eraIndex) => ((InningViewModel)((Picker)sender).BindingContext).EraIndex = eraIndex,
-            reevaluateEntriesCallback  : () => _viewModel.ReevaluateAfterUpgrade()
+            setEraIndex                : (eraIndex) => ((InningViewModel)((Picker)sender).BindingContext).EraIndex = eraIndex,
+            reevaluateAfterUpgrade     : () => _viewModel.ReevaluateAfterUpgrade()
         );
     }
 }

@@ -1,0 +1,45 @@
+using BaseballStats.Maui.Views;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace BaseballStats.Tests;
+
+public class StartTests
+{
+    [Fact]
+    public void AppStartsOnWinProbabilityAndEachPageShowsItsBindings()
+    {
+        var (device, output) = TestDevice.Start();
+
+        var screen = device.Screen();
+        Assert.StartsWith("== Win Probability ==", screen);
+        Assert.Matches(@"\d+ home wins in \d+ games", screen);
+        Assert.Contains("ads: banner ad requested", output.ToString());
+
+        device.Run("tab Runs in Inning");
+        Assert.Matches(@"Expected runs: \d\.\d\d", device.Screen());
+
+        device.Run("tap About");
+        Assert.Contains("Baseball Odds 1.0", device.Screen());
+
+        device.Run("back");
+        Assert.StartsWith("== Runs in Inning ==", device.Screen());
+    }
+
+    [Fact]
+    public void MissingStaticResourceFailsThePage()
+    {
+        TestDevice.Start();
+        var resources = Application.Current!.Resources;
+        var color = resources["LightTextColor"];
+        resources.Remove("LightTextColor");
+        try
+        {
+            Assert.Throws<XamlParseException>(() => new AboutPage());
+        }
+        finally
+        {
+            resources["LightTextColor"] = color;
+        }
+    }
+}

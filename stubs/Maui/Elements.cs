@@ -46,6 +46,13 @@ namespace Microsoft.Maui.Controls
             child.Refresh();
         }
 
+        internal void Replace<T>(ref T? child, T? value) where T : Element
+        {
+            Disown(child);
+            child = value;
+            Adopt(value);
+        }
+
         internal void Disown(Element? child)
         {
             if (child != null && _logicalChildren.Remove(child))
@@ -271,12 +278,7 @@ namespace Microsoft.Maui.Controls
         public View? Content
         {
             get => _content;
-            set
-            {
-                Disown(_content);
-                _content = value;
-                Adopt(value);
-            }
+            set => Replace(ref _content, value);
         }
     }
 
@@ -386,12 +388,7 @@ namespace Microsoft.Maui.Controls
         public FormattedString? FormattedText
         {
             get => _formattedText;
-            set
-            {
-                Disown(_formattedText);
-                _formattedText = value;
-                Adopt(value);
-            }
+            set => Replace(ref _formattedText, value);
         }
     }
 

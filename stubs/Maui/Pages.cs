@@ -63,12 +63,7 @@ public class ContentPage : Page
     public View? Content
     {
         get => _content;
-        set
-        {
-            Disown(_content);
-            _content = value;
-            Adopt(value);
-        }
+        set => Replace(ref _content, value);
     }
 }
 

@@ -20,7 +20,9 @@ public class StartTests
         Assert.Matches(@"Expected runs: \d\.\d\d", device.Screen());
 
         device.Run("tap About");
-        Assert.Contains("Baseball Odds 1.0", device.Screen());
+        var about = device.Screen();
+        Assert.Contains("Baseball Odds 1.0", about);
+        Assert.Contains("Airport Guides", about);
 
         device.Run("back");
         Assert.StartsWith("== Runs in Inning ==", device.Screen());

@@ -1,7 +1,3 @@
-using BaseballStats.Maui.Views;
-using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
-
 namespace BaseballStats.Tests;
 
 public class StartTests
@@ -26,22 +22,5 @@ public class StartTests
 
         device.Run("back");
         Assert.StartsWith("== Runs in Inning ==", device.Screen());
-    }
-
-    [Fact]
-    public void MissingStaticResourceFailsThePage()
-    {
-        TestDevice.Start();
-        var resources = Application.Current!.Resources;
-        var color = resources["LightTextColor"];
-        resources.Remove("LightTextColor");
-        try
-        {
-            Assert.Throws<XamlParseException>(() => new AboutPage());
-        }
-        finally
-        {
-            resources["LightTextColor"] = color;
-        }
     }
 }

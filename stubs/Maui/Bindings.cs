@@ -102,8 +102,6 @@ public class BindableObject : INotifyPropertyChanged
         expression.Apply();
     }
 
-    internal bool IsBound(BindableProperty property) => _bindings.ContainsKey(property);
-
     internal void ApplyBindings(bool includeContext)
     {
         foreach (var (property, binding) in _bindings.ToList())

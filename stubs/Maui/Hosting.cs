@@ -109,13 +109,7 @@ namespace Microsoft.Maui.Handlers
         {
         }
 
-        public TVirtualView? VirtualView { get; private set; }
-
-        public override void SetVirtualView(IView view)
-        {
-            VirtualView = (TVirtualView)view;
-            PlatformView = CreatePlatformView();
-        }
+        public override void SetVirtualView(IView view) => PlatformView = CreatePlatformView();
 
         protected abstract TPlatformView CreatePlatformView();
     }

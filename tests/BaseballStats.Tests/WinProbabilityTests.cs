@@ -1,3 +1,4 @@
+using System.Globalization;
 using BaseballStats.Maui.Models;
 using BaseballStats.Maui.ViewModels;
 
@@ -30,6 +31,18 @@ public class WinProbabilityTests
         Assert.Equal(1899.0 / 20414, result.ProbForHome, 9);
         Assert.Equal("Visitors win 90.7%", result.HomeOrVisitorDisplayProb);
         Assert.Equal(LeverageCategory.High, Util.LeverageCategoryFromLeverageIndex(result.LeverageIndex));
+
+        // A phone in Swedish writes -1 with a minus sign (U+2212): the same row is still found.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+        try
+        {
+            Assert.Equal("1899 home wins in 20414 games", Position(new Inning(9, true), 2, true, "2").WinResult.RawNumbersString);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -10,7 +10,7 @@ public static class BaseballData
     // Item1: games that reached the position, Item2: how many of them the batting team won, Item3: leverage index.
     public static Task<Tuple<int, int, float>?> GetDataFromPosition(bool isHome, byte inning, byte outs, byte baserunners, sbyte homeScoreDiff, Era era)
     {
-        var key = new[] { era.Key, isHome ? "H" : "V", inning.ToString(), outs.ToString(), baserunners.ToString(), homeScoreDiff.ToString() };
+        var key = new[] { era.Key, isHome ? "H" : "V", inning.ToString(), outs.ToString(), baserunners.ToString(), homeScoreDiff.ToString(CultureInfo.InvariantCulture) };
         var row = ReadTable("win.txt").FirstOrDefault(r => r.Take(6).SequenceEqual(key));
         return Task.FromResult(row == null ? null : Tuple.Create(int.Parse(row[6]), int.Parse(row[7]), float.Parse(row[8], CultureInfo.InvariantCulture)));
     }

@@ -45,6 +45,9 @@ public class UpgradeTests
             device.Run("pick All games, 1903-2022 1");
             Assert.Null(Alert.Shown);
             Assert.Contains("Since 1993 (picker)", device.Screen());
+            device.Run("tab Runs in Inning");
+            Assert.Contains("EraPicker: Since 1993 (picker)", device.Screen());
+            Assert.Equal(1, BaseballViewModel.Instance.EraIndex);
             Assert.True(UserSettings.HaveUpgraded);
         }
         finally

@@ -61,7 +61,7 @@ public static class MauiUtils
         }
         if (eraPicker.SelectedIndex < 0)
         {
-            eraPicker.SelectedIndex = 0;
+            eraPicker.SelectedIndex = BaseballViewModel.Instance.EraIndex;
         }
     }
     private static bool DidSimulatedPurchase { get; set; }

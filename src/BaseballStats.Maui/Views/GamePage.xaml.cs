@@ -131,7 +131,7 @@ public partial class GamePage : ContentPage
             _haveSetUpInningGrid = true;
             foreach (var prefix in new string[] { "V", "H" })
             {
-                for (var i = 1; i <= 10; i++)
+                for (var i = 1; i <= InningCount; i++)
                 {
                     string name = prefix + i;
                     View invChild = grid.Children.OfType<View>().Where(v => v.StyleId == name).First();
@@ -306,7 +306,7 @@ public partial class GamePage : ContentPage
         var score = new HorizontalStackLayout();
 
         var texts = new[] { "Reset score", "Home team scores", "Visitors score" };
-        for (var i = 0; i < 3; i++) {
+        for (var i = 0; i < texts.Length; i++) {
             var button = new Button { Text = texts[i], CommandParameter = i.ToString() };
             button.SetBinding(Button.CommandProperty, nameof(GameViewModel.ChangeScoreCommand));
             score.Add(button);

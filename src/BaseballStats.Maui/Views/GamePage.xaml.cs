@@ -134,11 +134,11 @@ public partial class GamePage : ContentPage
                 for (var i = 1; i <= InningCount; i++)
                 {
                     string name = prefix + i;
-                    View invChild = grid.Children.OfType<View>().Where(v => v.StyleId == name).First();
-                    invChild.GestureRecognizers.Add(new TapGestureRecognizer()
+                    View inningChild = grid.Children.OfType<View>().Where(v => v.StyleId == name).First();
+                    inningChild.GestureRecognizers.Add(new TapGestureRecognizer()
                     {
                         Command = _viewModel.InningClickedCommand.Value,
-                        CommandParameter = invChild
+                        CommandParameter = inningChild
                     });
                 }
             }

@@ -6,7 +6,7 @@ namespace BaseballStats.Maui.Platforms.Android.Controls;
 
 public class AdViewHandler : Microsoft.Maui.Handlers.ViewHandler<IAdControl, global::Android.Gms.Ads.AdView>
 {
-    public AdViewHandler() : base(CustomEntryMapper)
+    public AdViewHandler() : base(AdViewMapper)
     {
     }
 
@@ -23,6 +23,6 @@ public class AdViewHandler : Microsoft.Maui.Handlers.ViewHandler<IAdControl, glo
 		return adView;
     }
 
-    public static Microsoft.Maui.PropertyMapper<IAdControl, AdViewHandler> CustomEntryMapper = new(Microsoft.Maui.Handlers.ViewHandler.ViewMapper);
+    public static Microsoft.Maui.PropertyMapper<IAdControl, AdViewHandler> AdViewMapper = new(Microsoft.Maui.Handlers.ViewHandler.ViewMapper);
 }
 #pragma warning restore CA1416 // "Validate platform compatibility" analyzer

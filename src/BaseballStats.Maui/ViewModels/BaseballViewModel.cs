@@ -339,7 +339,7 @@ namespace BaseballStats.Maui.ViewModels
                 return new Lazy<ICommand>(
                     () => new Command((v) =>
                         {
-                            InningGridViewModel.SelectInning((string)((BoxView)v).StyleId);
+                            InningGridViewModel.SelectInning(((BoxView)v).StyleId);
                         }
                     )
                 );

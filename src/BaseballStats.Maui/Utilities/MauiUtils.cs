@@ -225,16 +225,14 @@ public static class MauiUtils
                 Body = text
             });
         }
-        catch (FeatureNotSupportedException fbsEx)
+        catch (FeatureNotSupportedException notSupportedEx)
         {
             // Email is not supported on this device
-            var emailFBSText = "Unable to send email on this device: " + fbsEx.Message;
-            Callbacks.ShowToast(emailFBSText, page);
+            Callbacks.ShowToast("Unable to send email on this device: " + notSupportedEx.Message, page);
         }
         catch (Exception ex)
         {
-            var emailExText = "Failed sending email: " + ex.Message;
-            Callbacks.ShowToast(emailExText, page);
+            Callbacks.ShowToast("Failed sending email: " + ex.Message, page);
         }
         return Task.CompletedTask;
     }

@@ -120,7 +120,7 @@ public partial class GamePage : ContentPage
 
     private async void About_Clicked(Object sender, EventArgs e)
     {
-        await Shell.Current.GoToAsync($"AboutPage");
+        await Shell.Current.GoToAsync(nameof(AboutPage));
     }
 
     private void InningGrid_LayoutChanged(object? sender, EventArgs args) // adding children automatically causes a layout change event pertaining to the grid

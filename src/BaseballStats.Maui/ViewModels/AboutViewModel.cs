@@ -17,7 +17,7 @@ namespace BaseballStats.Maui.ViewModels
         public AboutViewModel()
         {
             Title = "About";
-            BaseballViewModel.Instance.PropertyChanged += BaseballViewModel_PropertyChanged; ;
+            BaseballViewModel.Instance.PropertyChanged += BaseballViewModel_PropertyChanged;
             GoToHomepageCommand = new Command(() => Launcher.OpenAsync(new Uri("https://talrevel.com/~talrevel/baseball/stats.html")));
             ReviewCommand = new Command(() => Util.Callbacks.RateAppAsync());
             GoToRetrosheetCommand = new Command(() => Launcher.OpenAsync(new Uri("http://retrosheet.org")));
